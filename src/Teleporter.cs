@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the tagged player to target on contact.
+/// </summary>
+public class Teleporter : MonoBehaviour
+{
+    public GameObject player;
+    public Transform target;
+    private AudioSource source;
+    public AudioClip clip;
+    void Start()
+    {
+        source = GetComponent<AudioSource>();
+        GameObject player1 = GameObject.FindWithTag("player");
+        player = player1;
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+        if (collision.collider.tag == "player")
+        {
+            // Only position changes; rotation and velocity are kept.
+            player.transform.position = target.position;
+            source.PlayOneShot(clip);
+        }
+    }
+}
