@@ -122,7 +122,7 @@ public static class Level
         var hop = recoil.AddComponent<jumpAnim>();
         var holder = Make("cam holder", new Vector3(0, 0.6f, 0), recoil.transform);
         r.camera = Make("Main Camera", Vector3.zero, holder.transform);
-        r.camera.AddComponent<Camera>();
+        r.camera.AddComponent<Camera>().fieldOfView = 80;
         r.camera.AddComponent<Animator>();
         r.look = Add<cameramovement>(r.camera, ("player", r.player.transform), ("Camera", r.camera.transform));
         r.drop = Add<PickUpDrop>(r.camera, ("HoldArea", Make("hold area", new Vector3(0, 0, 2), r.camera.transform).transform));
