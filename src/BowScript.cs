@@ -95,9 +95,7 @@ public class BowScript : MonoBehaviour
         {
             StartCoroutine(Spin());
         }
-        // alreadyDivided is set and never cleared, so fireRate is divided only once for the
-        // component's lifetime; later Fast periods restore OriginalFireRate but do not divide
-        // again.
+        // alreadyDivided makes the division happen once per Fast period.
         if (stats.Fast)
         {
             FastShoot();
@@ -106,6 +104,7 @@ public class BowScript : MonoBehaviour
         else
         {
             fireRate = OriginalFireRate;
+            alreadyDivided = false;
         }
         // Crosshair recoil: each shot adds target to targetScale, which then shrinks by 0.01 per
         // frame, clamped to [originalScale1, maxValue]. Example: 1.0 + 0.3 returns to 1.0 after 30

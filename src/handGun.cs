@@ -151,6 +151,7 @@ public class handGun : MonoBehaviour
         else
         {
             fireRate = OriginalFireRate;
+            alreadyDivided = false;
         }
         image.rectTransform.localScale = new Vector3(targetScale, targetScale, targetScale);
         if (targetScale >= originalScale1)
@@ -313,15 +314,14 @@ public class handGun : MonoBehaviour
     }
     private void FastShoot()
     {
-        // The minigun speeds up by 1.5 times, other guns double their rate; both apply once per
-        // component lifetime because of alreadyDivided.
+        // Every gun speeds up by 1.5 times, once per Fast period because of alreadyDivided.
         if (!alreadyDivided&&isMinigun)
         {
             fireRate /= 1.5f;
         }
         else if(!alreadyDivided)
         {
-            fireRate /= 2f;
+            fireRate /= 1.5f;
         }
 
     }

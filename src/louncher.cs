@@ -141,7 +141,9 @@ public class louncher : MonoBehaviour
         StartCoroutine(Equip());
         stats.SetCurrentAmmo(this.GetType().Name);
 
-        // Zoom is turned off while the launcher is active; OnDisable turns it back on.
+        // Zoom is turned off while the launcher is active; OnDisable turns it back on. The first
+        // enable comes before Start, so aim is looked up here.
+        aim = GetComponentInParent<WeaponAim>();
         aim.canzoom = false;
 
         if (ammo.grenades < 1)

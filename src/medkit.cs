@@ -112,6 +112,7 @@ public class medkit : MonoBehaviour
             if (fastShooting)
             {
                 Destroy(this.gameObject);
+                playerStats.Fast = true;
                 playerStats.DisplayText("you got the Adrenaline");
                 Destroy(Instantiate(prefabrykatObiektu, transform.position, transform.rotation), 2);
             }

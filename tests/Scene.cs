@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +7,11 @@ using Xunit;
 /// <summary>Every test starts from an empty scene at time 0; the engine stand-in is one per process.</summary>
 public abstract class Scene
 {
-    protected Scene() => Host.Reset();
+    protected Scene()
+    {
+        Host.Reset();
+        Spawned.all.Clear();
+    }
 
     protected static void Press(KeyCode key)
     {
@@ -15,4 +20,11 @@ public abstract class Scene
         Host.SetKey(key, false);
         Host.Step();
     }
+}
+
+/// <summary>Put on a template, it lists every copy made of it.</summary>
+public class Spawned : MonoBehaviour
+{
+    public static List<GameObject> all = new List<GameObject>();
+    void Awake() => all.Add(gameObject);
 }
