@@ -11,6 +11,7 @@ public abstract class Scene
     {
         Host.Reset();
         Spawned.all.Clear();
+        Spawned.at.Clear();
     }
 
     protected static void Press(KeyCode key)
@@ -26,5 +27,6 @@ public abstract class Scene
 public class Spawned : MonoBehaviour
 {
     public static List<GameObject> all = new List<GameObject>();
-    void Awake() => all.Add(gameObject);
+    public static List<Vector3> at = new List<Vector3>();
+    void Awake() { all.Add(gameObject); at.Add(transform.position); }
 }
