@@ -171,7 +171,6 @@ public class PlayerStatsUi : MonoBehaviour
     IEnumerator EndGloryKill(float time)
     {
         yield return new WaitForSeconds(time);
-        GloryKillAnimator.Play("New State");
         glorykill = false;
     }
 
