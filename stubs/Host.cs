@@ -105,6 +105,7 @@ namespace UnityEngine
             Application.quitCalled = false;
             RenderSettings.skybox = null;
             Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
+            Screen.fullScreen = true; QualitySettings.vSyncCount = 1; Time.fixedDeltaTime = 0.02f;
             Random.InitState(1);
         }
 
