@@ -174,8 +174,7 @@ namespace UnityEngine
             if (messages.TryGetValue((type, name, args), out var m)) return m;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (var t = type; t != null && t != typeof(MonoBehaviour) && m is null; t = t.BaseType)
-                m = t.GetMethods(flags).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args)
-                    ?? (args == 1 ? t.GetMethods(flags).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0) : null);
+                m = t.GetMethods(flags).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
             return messages[(type, name, args)] = m;
         }
 

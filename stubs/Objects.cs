@@ -50,7 +50,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -59,7 +58,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         internal bool Live => !destroyed && !Root.isPrefab;
@@ -276,7 +274,7 @@ namespace UnityEngine
         {
             var m = Host.FindMessage(GetType(), message, arg is null ? 0 : 1);
             if (m is null) return;
-            try { m.Invoke(this, arg is null || m.GetParameters().Length == 0 ? null : new[] { arg }); }
+            try { m.Invoke(this, arg is null ? null : new[] { arg }); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
     }

@@ -78,7 +78,6 @@ namespace UnityEngine
                 if (!instanced) { sharedMaterial = sharedMaterial is null ? new Material("Default") : new Material(sharedMaterial); instanced = true; }
                 return sharedMaterial;
             }
-            set { sharedMaterial = value; instanced = true; }
         }
     }
 
@@ -93,7 +92,6 @@ namespace UnityEngine
             set => Array.Resize(ref positions, value);
         }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public struct Keyframe
