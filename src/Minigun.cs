@@ -145,6 +145,7 @@ public class Minigun : MonoBehaviour
 
     void OnEnable()
     {
+        ammo = GetComponentInParent<Ammo>();
         image.rectTransform.localScale = startScale;
         image.sprite = crosshairS;
         isSpinning = false; // Spin is not active when switching to the weapon

@@ -143,6 +143,7 @@ public class Riveter : MonoBehaviour
 
 	private void OnEnable()
 	{
+		ammo = GetComponentInParent<Ammo>();
 		// startScale is shown only until the first Update, which overwrites it with targetScale.
 		image.rectTransform.localScale = startScale;
 		image.sprite = crosshairS;

@@ -91,6 +91,7 @@ public class Sword : MonoBehaviour
     }
     void OnEnable() 
     {
+        playerStats=GetComponentInParent<PlayerStatsUi>();
         
         image.rectTransform.localScale = startScale;//ustawic na pocz¹tkow¹ wielkoœæ crosshaira
         

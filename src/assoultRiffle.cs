@@ -146,6 +146,7 @@ public class assoultRiffle : MonoBehaviour
 
     void OnEnable()
     {
+        ammo = GetComponentInParent<Ammo>();
         isSpinning = false;
         cam.GetComponent<Animator>().Play("New State");
         StartCoroutine(GunSwitch());

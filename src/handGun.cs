@@ -90,6 +90,7 @@ public class handGun : MonoBehaviour
     }
     void OnEnable()
     {
+        ammo = GetComponentInParent<Ammo>();
         image.rectTransform.localScale = startScale;
         image.sprite = crosshairS;
         StartCoroutine(Equip());
@@ -314,14 +315,15 @@ public class handGun : MonoBehaviour
     }
     private void FastShoot()
     {
-        // Every gun speeds up by 1.5 times, once per Fast period because of alreadyDivided.
+        // The minigun speeds up by 1.5 times, other guns double their rate; both apply once per
+        // Fast period because of alreadyDivided.
         if (!alreadyDivided&&isMinigun)
         {
             fireRate /= 1.5f;
         }
         else if(!alreadyDivided)
         {
-            fireRate /= 1.5f;
+            fireRate /= 2f;
         }
 
     }

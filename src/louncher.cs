@@ -132,6 +132,7 @@ public class louncher : MonoBehaviour
 
     void OnEnable()
     {
+        ammo = GetComponentInParent<Ammo>();
         image.rectTransform.localScale = startScale;
         image.sprite = crosshairS;
         isSpinning = false; // Spin is not active when switching to the weapon

@@ -35,6 +35,15 @@ public class WeaponTests : Scene
         Host.Step();
     }
 
+    // The first equip of a weapon with an empty stock, fire held: nothing may be fired.
+    static void EquipFiring(Rig rig, int slot)
+    {
+        Host.SetKey(KeyCode.Mouse0, true);
+        rig.switcher.SwitchToSlot(slot);
+        Host.Step();
+        Host.SetKey(KeyCode.Mouse0, false);
+    }
+
     static bool InSlot0(Rig rig) => rig.guns.GetChild(0).gameObject.activeSelf && !rig.guns.GetChild(1).gameObject.activeSelf;
 
     [Fact]
@@ -83,7 +92,7 @@ public class WeaponTests : Scene
     [Fact]
     public void J13_Pistols_spend_ammo_fire_spread_bullets_and_fall_back_when_empty()
     {
-        var (rig, gun) = Armed<handGun>("howdahHolder", ("magazine", 4), ("muzzleFlashPrefab", Host.Prefab("flash")),
+        var (rig, gun) = Armed<handGun>("howdahHolder", r => Level.Weapon<handGun>(r, "oneHowdah").magazine = 4, ("magazine", 4), ("muzzleFlashPrefab", Host.Prefab("flash")),
             ("target", 0.3f), ("originalScale1", 1f), ("maxValue", 2f), ("fireRate", 0.5f), ("MaxSpread", 20f));
         rig.ammo.pistolammo = 3;
         Host.SetKey(KeyCode.Mouse0, true);
@@ -104,6 +113,8 @@ public class WeaponTests : Scene
         Host.SetKey(KeyCode.Mouse0, false);
         Host.Step();
         Assert.True(InSlot0(rig));
+        EquipFiring(rig, 2);
+        Assert.Equal(0, rig.ammo.pistolammo);
     }
 
     [Fact]
@@ -173,7 +184,7 @@ public class WeaponTests : Scene
     [Fact]
     public void J17_RocketLauncher_spends_rockets_and_falls_back_when_empty()
     {
-        var (rig, riveter) = Armed<Riveter>("riveter1", ("bulletsPerShot", 3), ("ammoussage", 2));
+        var (rig, riveter) = Armed<Riveter>("riveter1", r => Level.Weapon<Riveter>(r, "riveter2"), ("bulletsPerShot", 3), ("ammoussage", 2));
         rig.ammo.rockets = 3;
         Fire(0.05f);
         Assert.Equal(1, rig.ammo.rockets);
@@ -182,6 +193,9 @@ public class WeaponTests : Scene
         Fire(0.05f);
         Assert.Equal(-1, rig.ammo.rockets);
         Assert.True(InSlot0(rig));
+        rig.ammo.rockets = 0;
+        EquipFiring(rig, 2);
+        Assert.Equal(0, rig.ammo.rockets);
     }
 
     [Fact]
@@ -230,6 +244,7 @@ public class WeaponTests : Scene
             sword.SetActive(false);
             aim = Level.Add<WeaponAim>(r.camera, ("co", r.look), ("zoom1", r.camera.AddComponent<cameraZoom1>()),
                 ("sword", sword.AddComponent<Sword>()), ("canzoom", true));
+            Level.Weapon<louncher>(r, "mortar2");
         }, ("bulletsPerShot", 1));
         Assert.False(aim.canzoom);
         Fire(0.05f);
@@ -237,6 +252,9 @@ public class WeaponTests : Scene
         Assert.Single(Spawned.all);
         rig.switcher.SwitchToSlot(0);
         Assert.True(aim.canzoom);
+        rig.ammo.grenades = 0;
+        EquipFiring(rig, 2);
+        Assert.Equal(0, rig.ammo.grenades);
     }
 
     [Fact]
@@ -262,8 +280,9 @@ public class WeaponTests : Scene
     public void J21_Sword_damages_the_first_enemy_or_glory_kills_and_spins()
     {
         var hole = Host.Prefab("hole");
-        var (rig, sword) = Armed<Sword>("sword", ("maxDistance", 3f), ("damage", 30), ("rate", 0.5f), ("prefab", hole),
+        var (rig, sword) = Armed<Sword>("sword", r => r.stats.SetCurrentAmmo("handGun"), ("maxDistance", 3f), ("damage", 30), ("rate", 0.5f), ("prefab", hole),
             ("Anim", "swing"), ("SpinAnim", "spin"), ("spinTime", 0.5f));
+        Assert.Equal("", rig.stats.AmmoText.text);
         var enemy = Level.Enemy2(new Vector3(0, 1, 2));
         Level.Enemy2(new Vector3(0, 1, 4));
         Host.Step();
@@ -339,7 +358,7 @@ public class WeaponTests : Scene
         {
             rig.stats.Fast = true;
             Host.Step();
-            Assert.Equal(0.2f, gun.fireRate, 3);
+            Assert.Equal(0.15f, gun.fireRate, 3);
             rig.stats.Fast = false;
             Host.Step();
             Assert.Equal(0.3f, gun.fireRate, 3);
