@@ -213,7 +213,7 @@ public class FollowingShootingEnemy : MonoBehaviour
             // Check each hit
             foreach (RaycastHit hit in hits)
             {
-                if (hit.collider.CompareTag("Enemy2") || hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("Enemy3"))
+                if ((hit.collider.CompareTag("Enemy2") || hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("Enemy3")) && hit.transform != transform)
                 {
 
                     hitObjects.Add(hit.transform);
@@ -480,7 +480,7 @@ public class FollowingShootingEnemy : MonoBehaviour
             // Check each hit
             foreach (RaycastHit hit in hits)
             {
-                if (hit.collider.CompareTag("Enemy2") || hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("Enemy3"))
+                if ((hit.collider.CompareTag("Enemy2") || hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("Enemy3")) && hit.transform != transform)
                 {
 
                     hitObjects.Add(hit.transform);

@@ -85,6 +85,10 @@ public class PlayerStatsUi : MonoBehaviour
             {
                 slowsound = true;
                 slowTimer = 0;
+            }
+            // Also after a resume from the pause menu, which sets the scale to 1.
+            if (Time.timeScale != 0)
+            {
                 Time.timeScale = SlowTimeScale;
             }
             slowTimer += Time.deltaTime;

@@ -110,7 +110,7 @@ public class cameramovement : MonoBehaviour
         // repeatedly.
         float t = Time.deltaTime * 5f;
         float to = 0f;
-        rotationOnX = Mathf.Lerp(rotationOnX, to, t);
-        transform.localRotation = Quaternion.Euler(rotationOnX, 0, 0);
+        cameraCap = Mathf.Lerp(cameraCap, to, t);
+        transform.localRotation = Quaternion.Euler(cameraCap, 0, 0);
     }
 }

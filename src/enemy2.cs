@@ -361,7 +361,7 @@ public class enemy2 : MonoBehaviour
             // Check each hit
             foreach (RaycastHit hit in hits)
             {
-                if (hit.collider.CompareTag("Enemy2") || hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("Enemy3"))
+                if ((hit.collider.CompareTag("Enemy2") || hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("Enemy3")) && hit.transform != transform)
                 {
 
                     hitObjects.Add(hit.transform);
@@ -465,7 +465,7 @@ public class enemy2 : MonoBehaviour
             // Check each hit
             foreach (RaycastHit hit in hits)
             {
-                if (hit.collider.CompareTag("Enemy2") || hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("Enemy3"))
+                if ((hit.collider.CompareTag("Enemy2") || hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("Enemy3")) && hit.transform != transform)
                 {
 
                     hitObjects.Add(hit.transform);

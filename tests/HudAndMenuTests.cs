@@ -80,6 +80,10 @@ public class HudAndMenuTests : Scene
         rig.stats.SlowTime = true;
         Host.Step();
         Assert.Equal(0.5f, Time.timeScale);
+        Press(KeyCode.Escape);
+        Assert.Equal(0f, Time.timeScale);
+        Press(KeyCode.Escape);
+        Assert.Equal(0.5f, Time.timeScale);
         Host.Run(1.5f);
         Assert.True(rig.stats.SlowTime);
         Host.Run(0.6f);

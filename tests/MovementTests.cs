@@ -146,8 +146,13 @@ public class MovementTests : Scene
         Host.Run(0.3f);
         Assert.Equal(100f, rig.camera.GetComponent<Camera>().fieldOfView, 2);
         Assert.Equal(10f, rig.camera.transform.localEulerAngles.z, 1);
+        rig.stats.isDead = false;
+        Host.Step();
+        float pitch = Mathf.Lerp(90f, 0f, 5 * Time.deltaTime);
         rig.look.returnCam();
-        Assert.Equal(Quaternion.identity.eulerAngles, rig.camera.transform.localRotation.eulerAngles);
+        Assert.Equal(pitch, rig.camera.transform.localEulerAngles.x, 1);
+        Host.Step();
+        Assert.Equal(pitch, rig.camera.transform.localEulerAngles.x, 1);
     }
 
     [Fact]

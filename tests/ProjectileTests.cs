@@ -45,7 +45,7 @@ public class ProjectileTests : Scene
     public void J25_Arrows_home_in_and_damage_or_make_the_enemy_change_target()
     {
         var enemy = Level.Enemy2(new Vector3(0, 1, 8));
-        Enemies.Chaser(new Vector3(0, 1, 20));
+        var chaser = Enemies.Chaser(new Vector3(0, 1, 20));
         var player = Enemies.Player(new Vector3(0, 1, -10));
         var homing = Level.Prefab("arrow");
         Level.Add<Strzala>(homing, ("HomingArrow", true), ("speed", 10f), ("impactEnemy", Host.Prefab("hit")), ("impactEffect", Host.Prefab("hit")));
@@ -61,7 +61,13 @@ public class ProjectileTests : Scene
         var shot = Launch(plain, new Vector3(0, 1, 0), Vector3.forward * 20);
         Host.Run(0.5f, 0.02f);
         Assert.True(shot == null);
-        Assert.NotEqual(player.transform, playerTarget.GetValue(enemy));
+        Assert.Equal(chaser.transform, playerTarget.GetValue(enemy));
+        // Nothing ahead of the chaser but itself: it keeps the player.
+        var chaserTarget = typeof(FollowingShootingEnemy).GetField("player", BindingFlags.NonPublic | BindingFlags.Instance);
+        shot = Launch(plain, new Vector3(0, 1, 12), Vector3.forward * 20);
+        Host.Run(0.5f, 0.02f);
+        Assert.True(shot == null);
+        Assert.Equal(player.transform, chaserTarget.GetValue(chaser));
     }
 
     static greanade Grenade(Vector3 at, bool enemyGrenade = false, float delay = 1f)
