@@ -8,9 +8,6 @@ public static class Program
 {
     public static void Main()
     {
-        // The stand-in has no collision response, so this flat level keeps the player on its floor
-        // by turning gravity off.
-        Physics.gravity = Vector3.zero;
         Level.Ground();
         var rig = Level.Player(Vector3.zero);
         rig.ammo.pistolammo = 150;

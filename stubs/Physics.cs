@@ -1,5 +1,5 @@
 // Stand-in for the engine's physics: box and capsule colliders, queries, rigidbody integration,
-// spring joints, contact messages and the navigation agent. No collision response.
+// spring joints, contact messages, the plainest collision response and the navigation agent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,17 @@ namespace UnityEngine
         internal abstract Vector3 ClosestPoint(Vector3 p);
         internal abstract Vector3 Normal(Vector3 surfacePoint);
         internal float Distance(Vector3 p) => (p - ClosestPoint(p)).magnitude;
+        // The centre and half size of the world axis-aligned bounds.
+        internal abstract (Vector3 centre, Vector3 extents) Bounds { get; }
+        internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+
+        // The nearest point of the surface for a point outside; for one inside, where the normal
+        // there leads out.
+        internal Vector3 SurfacePoint(Vector3 p)
+        {
+            Vector3 q = ClosestPoint(p);
+            return q != p ? q : ClosestPoint(p + Normal(p) * 100000f);
+        }
         internal Vector3 Center(Vector3 center) => transform.TransformPoint(center);
     }
 
@@ -43,6 +54,16 @@ namespace UnityEngine
             Quaternion r = transform.rotation;
             Vector3 c = Center(center), h = Half, l = Quaternion.Inverse(r) * (p - c);
             return c + r * new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z));
+        }
+
+        internal override (Vector3 centre, Vector3 extents) Bounds
+        {
+            get
+            {
+                Quaternion r = transform.rotation;
+                Vector3 h = Half;
+                return (Center(center), Abs(r * Vector3.right) * h.x + Abs(r * Vector3.up) * h.y + Abs(r * Vector3.forward) * h.z);
+            }
         }
 
         internal override Vector3 Normal(Vector3 p)
@@ -87,6 +108,11 @@ namespace UnityEngine
         }
 
         internal override Vector3 Normal(Vector3 p) => (p - OnSegment(p)).normalized;
+
+        internal override (Vector3 centre, Vector3 extents) Bounds
+        {
+            get { var (a, b) = Segment; return ((a + b) / 2, Abs(b - a) / 2 + Vector3.one * Radius); }
+        }
     }
 
     public struct RaycastHit
@@ -274,8 +300,9 @@ namespace UnityEngine
             return true;
         }
 
-        // One fixed step: forces, gravity, springs, drag and velocity move the bodies, then
-        // overlapping pairs get their Enter and Exit messages.
+        // One fixed step: forces, gravity, springs, drag and velocity move the bodies, the bodies
+        // are pushed out of what holds still, then overlapping pairs get their Enter and Exit
+        // messages.
         internal static void Simulate(float dt)
         {
             foreach (var rb in Host.LiveObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null).ToList())
@@ -289,6 +316,7 @@ namespace UnityEngine
                 rb.transform.position += rb.velocity * dt;
             }
             var all = Colliders(~0);
+            Separate(all);
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
@@ -301,6 +329,33 @@ namespace UnityEngine
             foreach (var pair in now.Where(p => !contacts.Contains(p)).ToList()) Message(pair, "Enter");
             foreach (var pair in contacts.Where(p => !now.Contains(p) && p.Item1 != null && p.Item2 != null).ToList()) Message(pair, "Exit");
             contacts = now;
+        }
+
+        // How far a pushed body is left inside, so that one resting on a surface keeps touching it.
+        const float Skin = 0.001f;
+
+        // Pushes each body's solid colliders out of the solid colliders that belong to no body,
+        // the shortest way along the axes of their bounds, and removes the velocity into that
+        // surface. Two bodies pass through each other.
+        static void Separate(List<Collider> all)
+        {
+            var still = all.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            foreach (var a in all.Where(c => !c.isTrigger && c.attachedRigidbody != null))
+                foreach (var b in still)
+                {
+                    if (!Overlap(a, b)) continue;
+                    var (ca, ea) = a.Bounds;
+                    var (cb, eb) = b.Bounds;
+                    Vector3 d = ca - cb, depth = ea + eb - Collider.Abs(d);
+                    Vector3 n = depth.x <= depth.y && depth.x <= depth.z ? new Vector3(Mathf.Sign(d.x), 0, 0)
+                        : depth.y <= depth.z ? new Vector3(0, Mathf.Sign(d.y), 0) : new Vector3(0, 0, Mathf.Sign(d.z));
+                    float push = Vector3.Dot(depth, Collider.Abs(n)) - Skin;
+                    if (push <= 0) continue;
+                    var rb = a.attachedRigidbody;
+                    rb.transform.position += n * push;
+                    float into = Vector3.Dot(rb.velocity, n);
+                    if (into < 0) rb.velocity -= n * into;
+                }
         }
 
         static void Message((Collider a, Collider b) pair, string phase)
@@ -317,7 +372,7 @@ namespace UnityEngine
             object arg = other;
             if (!trigger)
             {
-                Vector3 p = other.ClosestPoint(self.transform.position);
+                Vector3 p = other.SurfacePoint(self.transform.position);
                 arg = new Collision { collider = other, contacts = new[] { new ContactPoint { point = p, normal = other.Normal(p) } } };
             }
             var targets = new List<GameObject> { self.gameObject };

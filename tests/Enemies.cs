@@ -32,7 +32,7 @@ public static class Enemies
         var gib = Host.Prefab("gib");
         return Level.Add<RunningEnemy>(e, ("health", health), ("enemy1", e.transform.GetChild(0).gameObject),
             ("audio1", e.GetComponent<AudioSource>()), ("audio2", e.AddComponent<AudioSource>()), ("attackrange", 2f),
-            ("whatisplayer", 1 << Level.PlayerLayer), ("maxDistance", 3f), ("damage", 10), ("attackCooldown", 1f), ("triggerGib", 50f),
+            ("whatisplayer", 1 << Level.PlayerLayer), ("maxDistance", 3f), ("damage", 10), ("triggerGib", 50f),
             ("goresound", gib), ("gibEffectPrefab", gib), ("EnergyPrefab", Level.Prefab("energy")), ("HealthPrefab", Level.Prefab("health")));
     }
 

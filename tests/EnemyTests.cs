@@ -106,12 +106,16 @@ public class EnemyTests : Scene
     [Fact]
     public void J40_MeleeRunner_chases_and_hits_the_player_on_its_cooldown()
     {
-        var enemy = Enemies.Runner(new Vector3(0, 1, 8));
-        Host.Run(2f);
+        var enemy = Enemies.Runner(new Vector3(0, 1, 6));
+        Host.Run(1.9f);
         Assert.True(enemy.playerInAttackRange);
-        Host.Run(2.5f);
-        Assert.InRange(stats.health, 60f, 90f);
-        Assert.Equal(0f, stats.health % 10);
+        Assert.Equal(100f, stats.health);
+        Host.Run(0.2f);
+        Assert.Equal(90f, stats.health);
+        Host.Run(1.8f);
+        Assert.Equal(90f, stats.health);
+        Host.Run(0.2f);
+        Assert.Equal(80f, stats.health);
     }
 
     [Fact]

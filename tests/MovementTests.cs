@@ -5,7 +5,7 @@ using Xunit;
 
 public class MovementTests : Scene
 {
-    // The stand-in has no collision response, so a player on the floor keeps still without gravity.
+    // Gravity is off unless a test asks for it, so a still player keeps its place exactly.
     static Rig Standing(bool gravity = false)
     {
         if (!gravity) Physics.gravity = Vector3.zero;
@@ -187,7 +187,7 @@ public class MovementTests : Scene
     [Fact]
     public void J06_Slide_shrinks_pushes_crawls_and_stands_unless_blocked()
     {
-        var rig = Standing();
+        var rig = Standing(gravity: true);
         var capsule = rig.player.GetComponent<CapsuleCollider>();
         var fov = rig.camera.GetComponent<Camera>();
         Host.SetAxis("Vertical", 1);
@@ -203,7 +203,8 @@ public class MovementTests : Scene
         Assert.True(rig.slide.crawling);
         Assert.False(rig.slide.sliding);
 
-        var roof = Level.Box("roof", rig.player.transform.position + Vector3.up * 1.2f, new Vector3(4, 0.2f, 4), "Ground");
+        Assert.Equal(0.5f, rig.player.transform.position.y, 2);
+        var roof = Level.Box("roof", new Vector3(rig.player.transform.position.x, 1.6f, rig.player.transform.position.z), new Vector3(4, 0.2f, 4), "Ground");
         Host.Step(0.02f);
         Host.SetKey(KeyCode.LeftControl, false);
         Host.Step(0.02f);
@@ -212,6 +213,7 @@ public class MovementTests : Scene
         Host.Run(0.1f, 0.02f);
         Assert.False(rig.slide.crawling);
         Assert.Equal(2f, capsule.height);
+        Assert.Equal(1f, rig.player.transform.position.y, 2);
 
         rig.movement.underwater = true;
         Press(KeyCode.LeftControl);
@@ -274,8 +276,8 @@ public class MovementTests : Scene
         Press(KeyCode.Keypad8);
         Assert.False(rig.grapple.Grappling);
 
-        Host.Run(1f);
         Object.Destroy(target);
+        Host.Run(1f);
         int sounds = rig.audio.played.Count;
         Press(KeyCode.Keypad8);
         Assert.True(rig.grapple.Grappling);

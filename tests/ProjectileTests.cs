@@ -38,6 +38,7 @@ public class ProjectileTests : Scene
         Assert.True(bullets[4] != null);
         Assert.True(bullets[5] == null);
         Assert.Equal("effect(Clone)", ground.transform.GetChild(0).name);
+        Assert.Equal(-5f, ground.transform.GetChild(0).position.y, 3);
         Assert.True(passing != null);
     }
 
