@@ -354,24 +354,21 @@ public class WeaponTests : Scene
         BowScript bow = null;
         var (rig, gun) = Armed<handGun>("howdahHolder", r => bow = Level.Weapon<BowScript>(r, "bow"), ("magazine", 4), ("fireRate", 0.3f));
         bow.fireRate = 0.3f;
-        for (int round = 0; round < 2; round++)
+        void TwoAdrenalines(Func<float> rate, float fast)
         {
-            rig.stats.Fast = true;
-            Host.Step();
-            Assert.Equal(0.15f, gun.fireRate, 3);
-            rig.stats.Fast = false;
-            Host.Step();
-            Assert.Equal(0.3f, gun.fireRate, 3);
+            for (int round = 0; round < 2; round++)
+            {
+                rig.stats.Fast = true;
+                Host.Step();
+                Assert.Equal(fast, rate(), 3);
+                rig.stats.Fast = false;
+                Host.Step();
+                Assert.Equal(0.3f, rate(), 3);
+            }
         }
+        TwoAdrenalines(() => gun.fireRate, 0.15f);
         rig.switcher.SwitchToSlot(2);
         Host.Step();
-        for (int round = 0; round < 2; round++)
-        {
-            rig.stats.Fast = true;
-            Host.Step();
-            Assert.Equal(0.2f, bow.fireRate, 3);
-            rig.stats.Fast = false;
-            Host.Step();
-        }
+        TwoAdrenalines(() => bow.fireRate, 0.2f);
     }
 }
