@@ -300,9 +300,9 @@ namespace UnityEngine
             return true;
         }
 
-        // One fixed step: forces, gravity, springs, drag and velocity move the bodies, the bodies
-        // are pushed out of what holds still, then overlapping pairs get their Enter and Exit
-        // messages.
+        // One fixed step: forces, gravity, springs, drag and velocity move the bodies, the
+        // overlapping pairs are collected, the bodies are pushed out of what holds still, then
+        // those pairs get their Enter and Exit messages.
         internal static void Simulate(float dt)
         {
             foreach (var rb in Host.LiveObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null).ToList())
@@ -316,7 +316,6 @@ namespace UnityEngine
                 rb.transform.position += rb.velocity * dt;
             }
             var all = Colliders(~0);
-            Separate(all);
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
@@ -326,6 +325,7 @@ namespace UnityEngine
                     if ((ra == null && rb == null) || ra == rb) continue;
                     if (Overlap(a, b)) now.Add((a, b));
                 }
+            Separate(all);
             foreach (var pair in now.Where(p => !contacts.Contains(p)).ToList()) Message(pair, "Enter");
             foreach (var pair in contacts.Where(p => !now.Contains(p) && p.Item1 != null && p.Item2 != null).ToList()) Message(pair, "Exit");
             contacts = now;

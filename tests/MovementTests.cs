@@ -369,5 +369,15 @@ public class MovementTests : Scene
         Host.Step(0.02f);
         Assert.Equal(target.transform.position, rig.player.transform.position);
         Assert.Equal("teleport", source.played.Single().name);
+
+        // A player who walks onto a low pad is launched too.
+        Physics.gravity = new Vector3(0, -9.81f, 0);
+        Level.Ground(0, 300);
+        var walker = Level.Player(new Vector3(-20, 0, 0));
+        Level.Add<jumppad>(Level.Box("low pad", new Vector3(-20, 0.1f, 3), new Vector3(2, 0.2f, 2)), ("jumppadspeed", 12f));
+        Host.SetAxis("Vertical", 1);
+        for (int i = 0; i < 100 && walker.body.velocity.y < 1; i++) Host.Step(0.02f);
+        Host.SetAxis("Vertical", 0);
+        Assert.Equal(new Vector3(0, 12, 0), walker.body.velocity);
     }
 }
