@@ -88,8 +88,8 @@ public class FollowingShootingEnemy : MonoBehaviour
         this.player = player;
 
         audioSource = GetComponent<AudioSource>();
-        StartCoroutine(EnemyLogic());
         enemy = GetComponent<NavMeshAgent>();
+        StartCoroutine(EnemyLogic());
         // Captured before any damage, so the boss text shows the starting health as the maximum.
         maxHealth = health;
         boxCollider = GetComponent<BoxCollider>();
@@ -200,9 +200,7 @@ public class FollowingShootingEnemy : MonoBehaviour
         }
         if (boss && isAttacking)
         {
-            // The bar divides by a fixed 5000, not maxHealth, so it only reads full when starting
-            // health is 5000.
-            HealthBar.fillAmount = health / 5000f;
+            HealthBar.fillAmount = health / maxHealth;
            bossHealth2.text = health.ToString() + "/" + maxHealth.ToString();
         }
 
@@ -221,9 +219,10 @@ public class FollowingShootingEnemy : MonoBehaviour
                 }
 
             }
-            if (player == null)
+            // Destroyed targets are dropped; with none left the enemy keeps no target.
+            hitObjects.RemoveAll(t => t == null);
+            if (player == null && hitObjects.Count >= 1)
             {
-                // Throws when hitObjects is empty.
                 int randomIndex = Random.Range(0, hitObjects.Count);
                 Transform randomObject = hitObjects[randomIndex];
                 player = randomObject;
@@ -332,7 +331,7 @@ public class FollowingShootingEnemy : MonoBehaviour
             
         }
 
-        if (health <= 0)
+        if (health <= 0 && !Dead)
         {
             Dead = true;
             StartCoroutine(Idle());

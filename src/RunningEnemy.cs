@@ -62,11 +62,9 @@ public class RunningEnemy : MonoBehaviour
         // Relies on the player object carrying the "player" tag; Start throws if none exists.
         player = GameObject.FindWithTag("player").transform;
         Flickering = player.GetComponentInChildren<FlickeringLights>();
-        // The logic coroutine starts before enemy is fetched below; it only touches the agent once
-        // it attacks, and Update does too, so the agent must be assigned in the inspector or found
-        // before that first chase.
-        StartCoroutine(EnemyLogic());
+        // The agent is fetched first: a blocked first look runs Idle, which stops the agent, at once.
         enemy = GetComponent<UnityEngine.AI.NavMeshAgent>();
+        StartCoroutine(EnemyLogic());
         enemy1.GetComponent<Animator>().Play("run");
         boxCollider = GetComponent<BoxCollider>();
     }
@@ -223,7 +221,7 @@ public class RunningEnemy : MonoBehaviour
         }
 
 
-        if (health <= 0)
+        if (health <= 0 && !Dead)
         {
             Dead = true;
             StartCoroutine(Idle());

@@ -97,6 +97,7 @@ public class Sword : MonoBehaviour
         
         image.sprite = crosshairS; // Wstaw swój sprite
 
+        isSpinning = false; // Spin is not active when switching to the weapon
         StartCoroutine(Equip());
         SwordActive=true;
         canshoot=true;

@@ -49,6 +49,7 @@ public class cytrusGranat : MonoBehaviour
     {
         if (isFast)
         {
+            isFast = false;
             Explode();
         }
     }
@@ -65,7 +66,7 @@ public class cytrusGranat : MonoBehaviour
 
         // A sphere cast along up finds colliders in the sphere and above it; those starting inside
         // report a zero-distance hit.
-        RaycastHit[] hits = Physics.SphereCastAll(transform.position, explosionRadius, Vector3.up);
+        RaycastHit[] hits = Physics.SphereCastAll(transform.position, explosionRadius, Vector3.up, 0f);
         foreach (RaycastHit hit in hits)
         {
             if (hit.collider.CompareTag("Enemy"))

@@ -80,10 +80,9 @@ public class enemy2 : MonoBehaviour
         this.player = player;
 
         audioSource = GetComponent<AudioSource>();
-        // The coroutine starts before the agent and collider are fetched; it reaches no agent call
-        // until a later frame, so this order works.
-        StartCoroutine(EnemyLogic());
+        // The agent is fetched first: a blocked first look runs Idle, which stops the agent, at once.
         enemy = GetComponent<NavMeshAgent>();
+        StartCoroutine(EnemyLogic());
         boxCollider = GetComponent<BoxCollider>();
     }
 
@@ -141,7 +140,9 @@ public class enemy2 : MonoBehaviour
         // before it raises its gun.
         yield return new WaitForSeconds(attackCooldown);
         attacking = true;
-        enemy1.GetComponent<Animator>().Play("attack");
+        // Idle's stop by name misses this coroutine, so a death or flinch during the wait keeps
+        // its animation.
+        if (!Dead && !pain) enemy1.GetComponent<Animator>().Play("attack");
         StartCoroutine(Attack2());
         CancelInvoke("Timer");
 
@@ -254,7 +255,7 @@ public class enemy2 : MonoBehaviour
             }
         }
 
-        if (health <= 0)
+        if (health <= 0 && !Dead)
         {
             Dead = true;
             StartCoroutine(Idle());
@@ -440,10 +441,10 @@ public class enemy2 : MonoBehaviour
         }
         if (hanged)
         {
-            if (player == null)
+            // Destroyed targets are dropped; with none left the enemy keeps no target.
+            hitObjects.RemoveAll(t => t == null);
+            if (player == null && hitObjects.Count >= 1)
             {
-                // Throws when hitObjects is empty, which is possible if HangeTarget found no
-                // enemy.
                 int randomIndex = Random.Range(0, hitObjects.Count);
                 Transform randomObject = hitObjects[randomIndex];
                 player = randomObject;

@@ -73,7 +73,7 @@ public class greanade : MonoBehaviour
         Collider[] colliders = Physics.OverlapSphere(transform.position, radius);
 
         Destroy(Instantiate(prefabrykatObiektu, transform.position, transform.rotation), 2f);
-        RaycastHit[] hits = Physics.SphereCastAll(transform.position, explosionRadius, Vector3.up);
+        RaycastHit[] hits = Physics.SphereCastAll(transform.position, explosionRadius, Vector3.up, 0f);
         foreach (RaycastHit hit in hits)
         {
             // Check if the hit collider belongs to an enemy

@@ -62,8 +62,7 @@ public class gunsEquip : MonoBehaviour
     }
 
     /// <summary>
-    /// A slot is activated only if it is both non-null and empty; since every slot is created
-    /// non-null, only the initial deactivation takes effect.
+    /// A slot is activated only if it is non-null and holds no item.
     /// </summary>
     private void AktywujSlot(int indeksSlotu)
     {
@@ -88,6 +87,6 @@ public class gunsEquip : MonoBehaviour
     private bool SlotPusty(int indeksSlotu)
     {
         // Sprawdź, czy slot nie zawiera przedmiotu
-        return sloty[indeksSlotu] == null;
+        return sloty[indeksSlotu].transform.childCount == 0;
     }
 }

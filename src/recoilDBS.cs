@@ -13,8 +13,8 @@ public class recoilDBS : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            // Each click starts a new coroutine, so a click within 1.8 seconds restarts the
-            // animation, and the earlier coroutine still resets it to idle on its own timer.
+            // Each click restarts the animation; the earlier click's reset to idle is stopped.
+            StopAllCoroutines();
             StartCoroutine(StartRecoil());
         }
     }

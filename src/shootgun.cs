@@ -131,11 +131,6 @@ public class shootgun : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Reload sets canShoot false at once, so this starts only one reload.
-        if(magazineSize==0 && canShoot)
-        {
-            StartCoroutine(Reload());
-        }
         // Update only ever clears canShoot. It comes back only after a finished shot, a reload or
         // re-enabling.
         if(ammo.shootgunsheels<1)
@@ -149,6 +144,12 @@ public class shootgun : MonoBehaviour
             {
                 canShoot=false;
             }
+        }
+        // Reload sets canShoot false at once, so this starts only one reload; the pool checks
+        // above come first, so no reload starts without the shells for it.
+        if(magazineSize==0 && canShoot)
+        {
+            StartCoroutine(Reload());
         }
         
         // Holding the button fires repeatedly, paced by canShoot being cleared for fireRate

@@ -38,11 +38,11 @@ public class weaponmovement: MonoBehaviour
         // Sprawdzenie wci¹niêtych klawiszy i przypisanie wartoœci
         if (Input.GetKey("a"))
         {
-            moveY = -1f;
+            moveX = -1f;
         }
         else if (Input.GetKey("d"))
         {
-            moveY = 1f;
+            moveX = 1f;
         }
         
         if (Input.GetKey("w"))

@@ -267,6 +267,8 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) =>
             Host.coroutines.Where(c => c.owner == this && ReferenceEquals(c.routine, routine)).ToList().ForEach(c => c.done = true);
 
+        public void StopAllCoroutines() => Host.coroutines.Where(c => c.owner == this).ToList().ForEach(c => c.done = true);
+
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.target == this && i.method == methodName);
 

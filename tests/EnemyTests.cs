@@ -47,7 +47,7 @@ public class EnemyTests : Scene
         enemy.painStateChance = 1;
         enemy.EnergyPrefab.AddComponent<Spawned>();
         enemy.HealthPrefab.AddComponent<Spawned>();
-        Host.Run(0.5f);
+        Assert.Equal("", Errors(() => Host.Run(0.5f)));
         Assert.Empty(enemy.audio1.played);
         enemy.ApplyDamage(-30);
         Assert.Equal(70f, enemy.health);
@@ -58,7 +58,7 @@ public class EnemyTests : Scene
 
         enemy.painStateChance = 0;
         enemy.ApplyDamage(80);
-        Host.Step();
+        Host.Run(1.5f);
         Assert.Equal("death", State(enemy.enemy1));
         Assert.True(enemy.GetComponent<BoxCollider>().isTrigger);
         Assert.Equal("Untagged", enemy.tag);
@@ -85,7 +85,7 @@ public class EnemyTests : Scene
         Host.Run(2f);
         Assert.True(enemy.transform.position.z < 4.6f);
         Assert.True(enemy.bossHealth.activeSelf);
-        Assert.Equal(0.8f, enemy.HealthBar.fillAmount, 3);
+        Assert.Equal(1f, enemy.HealthBar.fillAmount, 3);
         Assert.Equal("4000/4000", enemy.bossHealth2.text);
         Host.Run(2f);
         Assert.True(Spawned.all.Count >= 10);
@@ -116,6 +116,9 @@ public class EnemyTests : Scene
         Assert.Equal(90f, stats.health);
         Host.Run(0.2f);
         Assert.Equal(80f, stats.health);
+
+        Level.Box("wall", new Vector3(0, 1, -3), new Vector3(4, 4, 0.5f));
+        Assert.Equal("", Errors(() => { Enemies.Runner(new Vector3(0, 1, -6)); Host.Step(); }));
     }
 
     [Fact]

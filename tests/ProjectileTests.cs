@@ -69,6 +69,12 @@ public class ProjectileTests : Scene
         Host.Run(0.5f, 0.02f);
         Assert.True(shot == null);
         Assert.Equal(player.transform, chaserTarget.GetValue(chaser));
+        // With the target gone and no enemy ahead, a retargeted enemy keeps none, without an error.
+        var lone = Level.Enemy2(new Vector3(0, 1, -5));
+        lone.transform.rotation = Quaternion.Euler(0, 180, 0);
+        lone.HangeTarget();
+        Object.Destroy(player);
+        Assert.Equal("", Errors(() => Host.Run(0.2f)));
     }
 
     static greanade Grenade(Vector3 at, bool enemyGrenade = false, float delay = 1f)

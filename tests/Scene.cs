@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +22,16 @@ public abstract class Scene
         Host.Step();
         Host.SetKey(key, false);
         Host.Step();
+    }
+
+    /// <summary>What the stand-in logged as errors (thrown exceptions included) while it ran.</summary>
+    protected static string Errors(Action run)
+    {
+        var errors = new StringWriter();
+        var before = Console.Error;
+        Console.SetError(errors);
+        try { run(); } finally { Console.SetError(before); }
+        return errors.ToString();
     }
 }
 

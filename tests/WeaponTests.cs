@@ -84,9 +84,11 @@ public class WeaponTests : Scene
         var equip = Level.Make("inventory", Vector3.zero).AddComponent<gunsEquip>();
         Host.Step();
         Assert.Equal(20, equip.sloty.Length);
-        Assert.All(equip.sloty, s => Assert.False(s.activeSelf));
+        Assert.Equal(new[] { 0 }, Enumerable.Range(0, 20).Where(i => equip.sloty[i].activeSelf));
+        Level.Make("item", Vector3.zero, equip.sloty[2].transform);
         Scroll(0.1f);
-        Assert.All(equip.sloty, s => Assert.False(s.activeSelf));
+        Scroll(0.1f);
+        Assert.Equal(new[] { 3 }, Enumerable.Range(0, 20).Where(i => equip.sloty[i].activeSelf));
     }
 
     [Fact]
@@ -294,6 +296,8 @@ public class WeaponTests : Scene
         Host.Run(0.6f);
         Press(KeyCode.R);
         Assert.Equal("spin", sword.gun.GetComponent<Animator>().currentState);
+        rig.switcher.SwitchToSlot(0);
+        rig.switcher.SwitchToSlot(1);
         Host.Run(0.6f);
 
         enemy.CanGloryKill = true;
