@@ -29,15 +29,15 @@ public class AddAssoultAmmo : MonoBehaviour
         {
             AddAssoultAmmo1();
         }
-        if(collision.collider.tag == "player" && a.huntingriffleammo != 20 && HNTRAmmo == true)
+        else if(collision.collider.tag == "player" && a.huntingriffleammo != 20 && HNTRAmmo == true)
         {
             AddHNTRAmmo1();
         }
-        if(collision.collider.tag == "player" && a.pistolammo != 200 && Pistol == true)
+        else if(collision.collider.tag == "player" && a.pistolammo != 200 && Pistol == true)
         {
             AddpistolAmmo1();
         }
-        if(collision.collider.tag == "player" && a.shootgunsheels != 50 && shotgun == true)
+        else if(collision.collider.tag == "player" && a.shootgunsheels != 50 && shotgun == true)
         {
             AddShellsAmmo1();
         }

@@ -6,6 +6,7 @@ using UnityEngine;
 public class CheckIfGrounded : MonoBehaviour
 {
     playermovement po;
+    int grounds;
     void Start()
     {
         po = GetComponentInParent<playermovement>();
@@ -16,13 +17,14 @@ public class CheckIfGrounded : MonoBehaviour
     {
         if (other.gameObject.tag.Equals("Ground"))
         {
+            grounds++;
             po.isGrounded = true;
         }
     }
     void OnTriggerExit(Collider other)
     {
-        // Leaving any single Ground collider clears the flag even if another one is still touched.
-        if (other.gameObject.tag.Equals("Ground"))
+        // Only leaving the last Ground collider touched clears the flag.
+        if (other.gameObject.tag.Equals("Ground") && --grounds == 0)
         {
             po.isGrounded = false;
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Draws one or both ropes each frame with a spring-driven wave along each line; lr belongs to
-/// Swinging and lr2 to Grappling, and both share one spring and one current end point.
+/// Swinging and lr2 to Grappling, and both share one spring; each has its own current end point.
 /// </summary>
 public class GrapplingRope : MonoBehaviour
 {
@@ -12,6 +12,7 @@ public class GrapplingRope : MonoBehaviour
     public swinging Swinging;
     public grappling Grappling;
     private Vector3 CurrentGrapplePos;
+    private Vector3 CurrentGrapplePos2;
 
     public int quality;
     public float damper;
@@ -39,6 +40,7 @@ public class GrapplingRope : MonoBehaviour
             // While idle the end point is parked at the swing gun tip, so the next rope starts
             // there and lerps out to its target instead of appearing at full length.
             CurrentGrapplePos = Swinging.gunTip.position;
+            CurrentGrapplePos2 = Grappling.gunTip.position;
             spring.Reset();
             if (lr.positionCount > 0)
             {
@@ -63,6 +65,7 @@ public class GrapplingRope : MonoBehaviour
         }
         if (Swinging.grappling)
         {
+            lr.positionCount = quality+1;
             spring.SetDamper(damper);
             spring.SetStrength(strenght);
             spring.Update(Time.deltaTime);
@@ -82,24 +85,36 @@ public class GrapplingRope : MonoBehaviour
                 lr.SetPosition(i, Vector3.Lerp(gunTipPosition, CurrentGrapplePos, delta) + offset);
             }
         }
+        else
+        {
+            // A rope whose mode ended is cleared while the other one is still drawn.
+            lr.positionCount = 0;
+            CurrentGrapplePos = Swinging.gunTip.position;
+        }
         if (Grappling.Grappling)
         {
+            lr2.positionCount = quality+1;
             spring.SetDamper(damper);
             spring.SetStrength(strenght);
-            // When both modes are active the shared spring steps twice per frame and the end point
-            // lerps toward both targets.
-            spring.Update(Time.deltaTime);
+            // The shared spring steps once per frame: the swing rope has stepped it already when
+            // both modes are active.
+            if (!Swinging.grappling) spring.Update(Time.deltaTime);
             var grapplePoint = Grappling.GetGrapplePoint();
             var gunTipPosition = Grappling.gunTip.position;
             var up = Quaternion.LookRotation((grapplePoint - gunTipPosition).normalized) * Vector3.up;
-            CurrentGrapplePos = Vector3.Lerp(CurrentGrapplePos, grapplePoint, Time.deltaTime * 12f);
+            CurrentGrapplePos2 = Vector3.Lerp(CurrentGrapplePos2, grapplePoint, Time.deltaTime * 12f);
             for (var i = 0; i < quality + 1; i++)
             {
                 var delta = i / (float)quality;
                 var offset = up * wafeHeight * Mathf.Sin(delta * wafeCount * Mathf.PI) * spring.Value * affectCurve.Evaluate(delta);
 
-                lr2.SetPosition(i, Vector3.Lerp(gunTipPosition, CurrentGrapplePos, delta) + offset);
+                lr2.SetPosition(i, Vector3.Lerp(gunTipPosition, CurrentGrapplePos2, delta) + offset);
             }
+        }
+        else
+        {
+            lr2.positionCount = 0;
+            CurrentGrapplePos2 = Grappling.gunTip.position;
         }
     }
 }

@@ -22,7 +22,7 @@ public class SoundAreas : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // One-shot zones play once ever; ambience zones restart on every entry.
+        // One-shot zones play once ever; ambience zones start again on an entry after they stopped.
         if (other.CompareTag("player") && CanPlay == true && !IsAmbience)
         {
             CanPlay = false;
@@ -34,7 +34,8 @@ public class SoundAreas : MonoBehaviour
             {
                 playerInRange = true;
                 fadingOut = false;
-                audioS.PlayOneShot(audioClip);
+                // A clip still fading out goes on and fades back in.
+                if (!audioS.isPlaying) audioS.PlayOneShot(audioClip);
             }
         }
     }

@@ -45,8 +45,9 @@ public class grappling : MonoBehaviour
 
     private void StartGrapple()
     {
-        // Checked before anything starts, so the animation and flag don't fire during cooldown.
-        if(grappleCdTimer > 0) return;
+        // Checked before anything starts, so the animation and flag don't fire during cooldown or
+        // while a grapple is still going.
+        if(grappleCdTimer > 0 || Grappling) return;
         StartCoroutine(grapplinganim());
         Grappling = true;
         RaycastHit hit;

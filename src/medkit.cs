@@ -604,13 +604,13 @@ public class medkit : MonoBehaviour
     }
     void AddHealth()
     {
-        // At 51 or more the gain is whatever tops the value up to 100, e.g. 70 gives 30; below 51
-        // the Inspector HealthAmount is added.
+        // At 51 or more the gain is whatever tops the value up to 100, e.g. 70 gives 30, and none
+        // above 100; below 51 the Inspector HealthAmount is added.
         if(playerStats.health >= 51 && HealthPickUp)
         {
             // Uses -= on fullAmount, so the field itself changes; this pickup is destroyed right
             // after.
-            HealthAmount = fullAmount -= playerStats.health;
+            HealthAmount = Mathf.Max(0f, fullAmount -= playerStats.health);
             
             playerStats.health += HealthAmount;
             
@@ -626,7 +626,7 @@ public class medkit : MonoBehaviour
     {
         if (playerStats.Armour >= 51 && ArmourPickUp)
         {
-            HealthAmount = fullAmount -= playerStats.Armour;
+            HealthAmount = Mathf.Max(0f, fullAmount -= playerStats.Armour);
             
             playerStats.Armour += HealthAmount;
            

@@ -43,6 +43,7 @@ public class playermovement : MonoBehaviour
     public bool dashing;
     public float timeToReachSpeed;
     public float speedDelta;
+    private bool strafePressed;
     public bool canJump;
     public LayerMask ground;
     public bool isOnLadder;
@@ -144,15 +145,17 @@ public class playermovement : MonoBehaviour
 
         if (isGrounded == false)
         {
-            // Speed gain only on the frame A or D is first pressed in the air; speedDelta
-            // accumulates across presses until landing resets it.
-            if (Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.D))
+            // Speed gain once for each press of A or D in the air, kept by Update until this
+            // step; speedDelta accumulates across presses until landing resets it.
+            if (strafePressed)
             {
 
                 speedDelta += Time.deltaTime / timeToReachSpeed;
                 speed = Mathf.Lerp(speed, bhopSpeed, speedDelta);
             }
         }
+
+        strafePressed = false;
 
         // Landing resets speed to originalspeed each step, so any state-based speed set above is
         // overwritten while grounded.
@@ -182,6 +185,8 @@ public class playermovement : MonoBehaviour
 
     void Update()
     {
+        if (Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.D)) strafePressed = true;
+
         #region Ladder
         // Ladder movement is done by translating the transform, moving along local up at
         // climbSpeed units per second.

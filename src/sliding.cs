@@ -33,7 +33,7 @@ public class sliding : MonoBehaviour
         // reduceheight scales the stored height, so 2 with 0.5 gives a height of 1.
         colider.height = originalheight*reduceheight;
         // The push is applied only on the frame the key goes down, not every frame it is held.
-        rig.AddForce(transform.forward*slideSpeed, ForceMode.Force);
+        rig.AddForce(transform.forward*slideSpeed, ForceMode.Impulse);
     }
 
     void GoUp()  {

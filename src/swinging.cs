@@ -74,7 +74,6 @@ public class swinging : MonoBehaviour
             //scale of spring
             joint.spring = 8.5f;
             joint.damper = 50f;
-            joint.maxDistance = 5.5f;
 
             cum.DoFov(95f);
           

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
 using Xunit;
@@ -19,6 +20,12 @@ public class MovementTests : Scene
     public void J02_WalkAndJump_moves_along_facing_and_jumps_when_grounded()
     {
         var rig = Standing();
+        Assert.True(rig.movement.isGrounded);
+        // Leaving one of two Ground colliders under the feet keeps the player grounded.
+        var plank = Level.Box("plank", Vector3.zero, new Vector3(1, 0.1f, 1), "Ground", trigger: true);
+        Host.Step(0.02f);
+        plank.transform.position = Vector3.forward * 10;
+        Host.Step(0.02f);
         Assert.True(rig.movement.isGrounded);
         rig.player.transform.position += Vector3.up * 5;
         Host.Step(0.02f);
@@ -44,8 +51,11 @@ public class MovementTests : Scene
         Assert.Equal("jump", rig.audio.played.Last().name);
         Assert.Equal(2f, hop.localPosition.y, 3);
 
+        // A press in a frame without a physics step counts once, in the next frame's first step.
         Host.SetKey(KeyCode.D, true);
-        Host.Step(0.02f);
+        Host.Step(0.005f);
+        Host.Step(0.04f);
+        Assert.Equal(0.02f, rig.movement.speedDelta, 4);
         Assert.True(rig.movement.speed > rig.movement.originalspeed && rig.movement.speed < rig.movement.bhopSpeed);
         Host.Run(1f);
         Assert.Equal(0f, hop.localPosition.y, 3);
@@ -235,7 +245,7 @@ public class MovementTests : Scene
         Host.Step(0.02f);
         Assert.Equal(1f, capsule.height);
         Host.Step(0.02f);
-        Assert.True(g.GetComponent<Rigidbody>().velocity.z > 0);
+        Assert.Equal(50f, g.GetComponent<Rigidbody>().velocity.z, 1);
         Host.SetKey(KeyCode.LeftControl, false);
         Host.Step();
         Assert.Equal(2f, capsule.height);
@@ -263,8 +273,9 @@ public class MovementTests : Scene
         var target = Level.Box("hook", new Vector3(0, 3, 20), new Vector3(4, 4, 1));
         target.layer = Level.GrappleLayer;
         Press(KeyCode.Keypad8);
+        Press(KeyCode.Keypad8);
         Assert.True(rig.grapple.Grappling);
-        Assert.Equal("grapple", rig.audio.played.Last().name);
+        Assert.Single(rig.audio.played, c => c.name == "grapple");
         Assert.Equal(11, rope.lr2.positionCount);
         Assert.Equal(19.5f, rig.grapple.GetGrapplePoint().z, 1);
         Host.Run(0.4f, 0.02f);
@@ -308,6 +319,7 @@ public class MovementTests : Scene
         var joint = rig.player.GetComponent<SpringJoint>();
         Assert.NotNull(joint);
         Assert.Equal(19.5f, joint.connectedAnchor.z, 1);
+        Assert.Equal(0.8f * Vector3.Distance(rig.player.transform.position, joint.connectedAnchor), joint.maxDistance, 2);
         Assert.Equal(90f, rig.stats.Energy);
         Assert.True(rig.movement.swinging);
         Assert.Equal(11, rope.lr.positionCount);
@@ -323,6 +335,25 @@ public class MovementTests : Scene
         rig.stats.Energy = 5;
         Press(KeyCode.Mouse0);
         Assert.Null(rig.player.GetComponent<SpringJoint>());
+    }
+
+    [Fact]
+    public void J08_Rope_draws_each_mode_to_its_own_point_and_clears_one_that_ended()
+    {
+        var rig = Standing();
+        var swing = Swing(rig);
+        var rope = Rope(rig, swing);
+        Level.Set(swing, "swingpoint", new Vector3(-10, 1, 10));
+        Level.Set(rig.grapple, "grapplePoint", new Vector3(10, 1, 10));
+        swing.grappling = rig.grapple.Grappling = true;
+        Host.Run(1f);
+        Vector3 End(LineRenderer lr) => ((Vector3[])typeof(LineRenderer).GetField("positions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lr))[10];
+        Assert.True(Vector3.Distance(End(rope.lr), new Vector3(-10, 1, 10)) < 0.5f);
+        Assert.True(Vector3.Distance(End(rope.lr2), new Vector3(10, 1, 10)) < 0.5f);
+        swing.grappling = false;
+        Host.Step();
+        Assert.Equal(0, rope.lr.positionCount);
+        Assert.Equal(11, rope.lr2.positionCount);
     }
 
     [Fact]

@@ -81,6 +81,10 @@ public class PickupTests : Scene
         Assert.Equal(50f, stats.Armour);
         Assert.Equal(75f, stats.Energy);
         Assert.Equal("you got the Energy", stats.MessageText.text);
+        stats.Armour = 120;
+        Pickup(Vector3.up, ("ArmourPickUp", true));
+        Host.Run(0.1f, 0.02f);
+        Assert.Equal(120f, stats.Armour);
         Host.Run(3.5f);
         Assert.Equal("", stats.MessageText.text);
 
