@@ -37,8 +37,8 @@ public class GrapplingRope : MonoBehaviour
         //If not grappling, don't draw rope
         if (!Swinging.grappling && !Grappling.Grappling)
         {
-            // While idle the end point is parked at the swing gun tip, so the next rope starts
-            // there and lerps out to its target instead of appearing at full length.
+            // While idle the end points are parked at the gun tips, so the next rope starts there
+            // and lerps out to its target instead of appearing at full length.
             CurrentGrapplePos = Swinging.gunTip.position;
             CurrentGrapplePos2 = Grappling.gunTip.position;
             spring.Reset();

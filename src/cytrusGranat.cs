@@ -64,8 +64,8 @@ public class cytrusGranat : MonoBehaviour
 
         Destroy(Instantiate(prefabrykatObiektu, transform.position, transform.rotation), 2f);
 
-        // A sphere cast along up finds colliders in the sphere and above it; those starting inside
-        // report a zero-distance hit.
+        // A sphere cast of zero length finds the colliders in the sphere, each with a
+        // zero-distance hit.
         RaycastHit[] hits = Physics.SphereCastAll(transform.position, explosionRadius, Vector3.up, 0f);
         foreach (RaycastHit hit in hits)
         {

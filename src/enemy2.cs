@@ -140,8 +140,8 @@ public class enemy2 : MonoBehaviour
         // before it raises its gun.
         yield return new WaitForSeconds(attackCooldown);
         attacking = true;
-        // Idle's stop by name misses this coroutine, so a death or flinch during the wait keeps
-        // its animation.
+        // Idle's stop by name does not reach this coroutine, so the attack pose is skipped after
+        // a death or flinch during the wait.
         if (!Dead && !pain) enemy1.GetComponent<Animator>().Play("attack");
         StartCoroutine(Attack2());
         CancelInvoke("Timer");
