@@ -47,7 +47,6 @@ public class BowScript : MonoBehaviour
     public float target;
     private Vector3 originalScale;
     private Canvas canvas;
-    private Image image2;
     public Sprite crosshairS;
     private gunshwith Switch;
     private void Start()
@@ -64,9 +63,8 @@ public class BowScript : MonoBehaviour
         {
             if (img.gameObject.name == "Crosshair")
             {
-                image2 = img;
                 Debug.Log("Crosshair image found.");
-                image = image2;
+                image = img;
                 break;
             }
         }

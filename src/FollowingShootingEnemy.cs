@@ -84,8 +84,7 @@ public class FollowingShootingEnemy : MonoBehaviour
     public float KillTime;
     private void Start()
     {
-       Transform player = GameObject.FindWithTag("player").transform;
-        this.player = player;
+        player = GameObject.FindWithTag("player").transform;
 
         audioSource = GetComponent<AudioSource>();
         enemy = GetComponent<NavMeshAgent>();

@@ -58,7 +58,6 @@ public class HuntingRiffle : MonoBehaviour
 
     private Vector3 originalScale;
     private Canvas canvas;
-    private Image image2;
     private gunshwith Switch;
 
     public Vector3 startScale = new Vector3(2f, 2f, 2f);
@@ -83,9 +82,8 @@ public class HuntingRiffle : MonoBehaviour
             // Check if the image has the specific name
             if (img.gameObject.name == "Crosshair")
             {
-                image2 = img;
                 Debug.Log("Crosshair image found.");
-                image = image2;
+                image = img;
                 break;
             }
         }

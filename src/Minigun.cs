@@ -51,7 +51,6 @@ public class Minigun : MonoBehaviour
 
     private Vector3 originalScale;
     private Canvas canvas;
-    private Image image2;
     public Sprite crosshairS;
 
     private float StartSpread;
@@ -79,9 +78,8 @@ public class Minigun : MonoBehaviour
             // Check if the image has the specific name
             if (img.gameObject.name == "Crosshair")
             {
-                image2 = img;
                 Debug.Log("Crosshair image found.");
-                image = image2;
+                image = img;
                 break;
             }
         }

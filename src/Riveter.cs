@@ -49,7 +49,6 @@ public class Riveter : MonoBehaviour
 	public float target;
 	private Vector3 originalScale;
 	private Canvas canvas;
-	private Image image2;
 	public Sprite crosshairS;
 
 	// Start is called before the first frame update
@@ -68,14 +67,11 @@ public class Riveter : MonoBehaviour
 			// Check if the image's game object name is "Crosshair"
 			if (image.gameObject.name == "Crosshair")
 			{
-				// Image found, store its reference
-				image2 = image;
-
 				// Debugging output
 				Debug.Log("Crosshair image found.");
 
 				// Use it as the crosshair image
-				this.image = image2;
+				this.image = image;
 
 				break;
 			}

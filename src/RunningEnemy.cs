@@ -186,8 +186,7 @@ public class RunningEnemy : MonoBehaviour
                 // the swing can miss when the body is not yet facing the player.
                 if (Physics.Raycast(transform.position, transform.forward, out hit, maxDistance) && hit.collider.CompareTag("player"))
                 {
-                    float test = damage;
-                    hit.transform.gameObject.GetComponent<PlayerStatsUi>().ApplyDamage(test);
+                    hit.transform.gameObject.GetComponent<PlayerStatsUi>().ApplyDamage(damage);
                 }
                 Debug.Log("Attacking!");
                 enemy.SetDestination(transform.position);

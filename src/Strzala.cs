@@ -56,8 +56,7 @@ public class Strzala : MonoBehaviour
         // enemy's odds.
         if(target == null && hitObjects.Count >= 1 && HomingArrow == true)
         {
-            Transform anim = hitObjects[Random.Range(0, hitObjects.Count)];
-            target = anim;
+            target = hitObjects[Random.Range(0, hitObjects.Count)];
         }
         
     }

@@ -34,7 +34,6 @@ public class Sword : MonoBehaviour
     public float target;
     private Vector3 originalScale;
     private Canvas canvas;
-    private Image image2;
     public Vector3 startScale=new Vector3(2,2,2);//pocz¹tkowa wielkoœæ crosshaira
     public Sprite crosshairS;//crosshair krzy¿yka   miecza
     public GameObject prefab;
@@ -50,9 +49,8 @@ public class Sword : MonoBehaviour
         {
             if (img.gameObject.name == "Crosshair")
             {
-                image2 = img;
                 Debug.Log("Crosshair image found.");
-                image = image2;
+                image = img;
                 break;
             }
         }
@@ -158,7 +156,6 @@ public class Sword : MonoBehaviour
             if(hit.collider.CompareTag("Enemy"))
             {
                 
-                float damage2=damage;
                 enemy2 enemyHealth = hit.transform.gameObject.GetComponent<enemy2>();
                 // Setting glorykill blocks further swings in Update until PlayerStatsUi clears it.
                 if(enemyHealth.CanGloryKill)
@@ -173,7 +170,7 @@ public class Sword : MonoBehaviour
                             Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyœrodkowanie na œcianie pod¹¿aj¹cej za norm¹ punktu kontaktu
 
                             GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
-                    enemyHealth.ApplyDamage(damage2);
+                    enemyHealth.ApplyDamage(damage);
 
                 }
                 
@@ -184,7 +181,6 @@ public class Sword : MonoBehaviour
             if(hit.collider.CompareTag("Enemy2"))
             {
                 
-                float damage2=damage;
                 FollowingShootingEnemy enemyHealth = hit.transform.gameObject.GetComponent<FollowingShootingEnemy>();
                 if(enemyHealth.CanGloryKill)
                 {
@@ -198,7 +194,7 @@ public class Sword : MonoBehaviour
                             Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyœrodkowanie na œcianie pod¹¿aj¹cej za norm¹ punktu kontaktu
 
                             GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
-                    enemyHealth.ApplyDamage(damage2);
+                    enemyHealth.ApplyDamage(damage);
 
                 }
                     
@@ -209,7 +205,6 @@ public class Sword : MonoBehaviour
             if(hit.collider.CompareTag("Enemy3"))
             {
                 
-                float damage2=damage;
                 RunningEnemy enemyHealth = hit.transform.gameObject.GetComponent<RunningEnemy>();
                 if(enemyHealth.CanGloryKill)
                 {
@@ -223,7 +218,7 @@ public class Sword : MonoBehaviour
                             Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyœrodkowanie na œcianie pod¹¿aj¹cej za norm¹ punktu kontaktu
 
                             GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
-                    enemyHealth.ApplyDamage(damage2);
+                    enemyHealth.ApplyDamage(damage);
 
                 }
                     

@@ -12,8 +12,7 @@ public class Teleporter : MonoBehaviour
     void Start()
     {
         source = GetComponent<AudioSource>();
-        GameObject player1 = GameObject.FindWithTag("player");
-        player = player1;
+        player = GameObject.FindWithTag("player");
     }
 
     void OnCollisionEnter(Collision collision)

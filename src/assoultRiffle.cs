@@ -52,7 +52,6 @@ public class assoultRiffle : MonoBehaviour
     public float target;
     private Vector3 originalScale;
     private Canvas canvas;
-    private Image image2;
     private float randompitch;
     public Sprite crosshairS;
     private float StartSpread;
@@ -76,9 +75,8 @@ public class assoultRiffle : MonoBehaviour
         {
             if (img.gameObject.name == "Crosshair")
             {
-                image2 = img;
                 Debug.Log("Crosshair image found.");
-                image = image2;
+                image = img;
                 break;
             }
         }

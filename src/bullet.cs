@@ -18,7 +18,7 @@ public class bullet : MonoBehaviour
         {
             ContactPoint contact = collision.contacts[0];
             Transform placeHit = collision.transform;
-            GameObject hole = (GameObject)Instantiate(impactEffect, contact.point, Quaternion.LookRotation(contact.normal));
+            GameObject hole = Instantiate(impactEffect, contact.point, Quaternion.LookRotation(contact.normal));
             hole.transform.parent = placeHit;
             Destroy(gameObject);
         }

@@ -109,8 +109,7 @@ public class cameramovement : MonoBehaviour
         // Eases about 5·deltaTime of the remaining pitch per call, so it only settles when called
         // repeatedly.
         float t = Time.deltaTime * 5f;
-        float to = 0f;
-        cameraCap = Mathf.Lerp(cameraCap, to, t);
+        cameraCap = Mathf.Lerp(cameraCap, 0f, t);
         transform.localRotation = Quaternion.Euler(cameraCap, 0, 0);
     }
 }

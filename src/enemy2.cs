@@ -76,8 +76,7 @@ public class enemy2 : MonoBehaviour
     private void Start()
     {
         // Throws in Start if no object is tagged "player"; the lookup is case-sensitive.
-        Transform player = GameObject.FindWithTag("player").transform;
-        this.player = player;
+        player = GameObject.FindWithTag("player").transform;
 
         audioSource = GetComponent<AudioSource>();
         // The agent is fetched first: a blocked first look runs Idle, which stops the agent, at once.

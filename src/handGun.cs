@@ -58,7 +58,6 @@ public class handGun : MonoBehaviour
     public float target;
     private Vector3 originalScale;
     private Canvas canvas;
-    private Image image2;
     public Sprite crosshairS;
     public Vector3 startScale = new Vector3(2f, 2f, 2f);
     private float StartSpread;
@@ -80,9 +79,8 @@ public class handGun : MonoBehaviour
         {
             if (img.gameObject.name == "Crosshair")
             {
-                image2 = img;
                 Debug.Log("Crosshair image found.");
-                image = image2;
+                image = img;
                 break;
             }
         }

@@ -47,7 +47,6 @@ public class louncher : MonoBehaviour
 
     private Vector3 originalScale;
     private Canvas canvas;
-    private Image image2;
     public Sprite crosshairS;
     private gunshwith Switch;
 
@@ -70,9 +69,8 @@ public class louncher : MonoBehaviour
             // Check if the image has the specific name
             if (img.gameObject.name == "Crosshair")
             {
-                image2 = img;
                 Debug.Log("Crosshair image found.");
-                image = image2;
+                image = img;
                 break;
             }
         }

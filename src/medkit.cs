@@ -577,8 +577,7 @@ public class medkit : MonoBehaviour
         
         // Uses the tag to find the player, while the components above come from the name; both
         // must point to the same object.
-        Transform player = GameObject.FindWithTag("player").transform;
-        playerT = player;
+        playerT = GameObject.FindWithTag("player").transform;
         
     }
 

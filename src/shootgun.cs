@@ -67,7 +67,6 @@ public class shootgun : MonoBehaviour
     public float target;
     private Vector3 originalScale;
     private Canvas canvas;
-    private Image image2;
     public Vector3 startScale=new Vector3(2,2,2);//pocz¹tkowa wielkoœæ crosshaira
     public Sprite crosshairS;//crosshair krzy¿yka jabd1
     private float StartSpread;
@@ -96,9 +95,8 @@ public class shootgun : MonoBehaviour
         {
             if (img.gameObject.name == "Crosshair")
             {
-                image2 = img;
                 Debug.Log("Crosshair image found.");
-                image = image2;
+                image = img;
                 break;
             }
         }
