@@ -10,7 +10,6 @@ public class cameramovement : MonoBehaviour
     public float originalsensitivity;
     public float mousesensivity = 500f;
     public float mouseSmoothTime = 0.03f;
-    private float rotationOnX = 0;
 
     public Transform player;
     public Transform Camera;

@@ -41,7 +41,6 @@ public class medkit : MonoBehaviour
     public bool slowTime;
     public bool deska;
     public bool Key;
-    Ammo playerAmmo; 
     public bool assoult;
     public bool HNTRAmmo;
     public bool Pistol;
@@ -486,19 +485,19 @@ public class medkit : MonoBehaviour
             }
 
             //ammo 
-            if (playerAmmo.riffleammo != 200 && assoult)
+            if (ammo.riffleammo != 200 && assoult)
             {
                 AddAssoultAmmo1();
             }
-            if (playerAmmo.huntingriffleammo != 20 && HNTRAmmo)
+            if (ammo.huntingriffleammo != 20 && HNTRAmmo)
             {
                 AddHNTRAmmo1();
             }
-            if (playerAmmo.pistolammo != 200 && Pistol)
+            if (ammo.pistolammo != 200 && Pistol)
             {
                 AddpistolAmmo1();
             }
-            if (playerAmmo.shootgunsheels != 50  && shotgun)
+            if (ammo.shootgunsheels != 50  && shotgun)
             {
                 AddShellsAmmo1();
             }
@@ -573,7 +572,6 @@ public class medkit : MonoBehaviour
         playerStats = playerObject.GetComponent<PlayerStatsUi>();
         ammo = playerObject.GetComponent<Ammo>();
         Gunswitch = playerObject.GetComponent<gunshwith>();
-        playerAmmo = playerObject.GetComponent<Ammo>();
         
         // Uses the tag to find the player, while the components above come from the name; both
         // must point to the same object.
@@ -651,25 +649,25 @@ public class medkit : MonoBehaviour
     void AddAssoultAmmo1()
     {
         Destroy(Instantiate(prefabrykatObiektu, transform.position, transform.rotation), 2);
-        playerAmmo.riffleammo += 50;
+        ammo.riffleammo += 50;
        Destroy(this.gameObject);
     }
     void AddHNTRAmmo1()
     {
         Destroy(Instantiate(prefabrykatObiektu, transform.position, transform.rotation), 2);
-        playerAmmo.huntingriffleammo += 5;
+        ammo.huntingriffleammo += 5;
         Destroy(this.gameObject);
     }
     void AddShellsAmmo1()
     {
         Destroy(Instantiate(prefabrykatObiektu, transform.position, transform.rotation), 2);
-        playerAmmo.shootgunsheels += 15;
+        ammo.shootgunsheels += 15;
         Destroy(this.gameObject);
     }
     void AddpistolAmmo1()
     {
         Destroy(Instantiate(prefabrykatObiektu, transform.position, transform.rotation), 2);
-        playerAmmo.pistolammo += 25;
+        ammo.pistolammo += 25;
         Destroy(this.gameObject);
     }
 }
