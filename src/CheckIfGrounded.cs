@@ -5,11 +5,11 @@ using UnityEngine;
 /// </summary>
 public class CheckIfGrounded : MonoBehaviour
 {
-    playermovement po;
+    playermovement pm;
     int grounds;
     void Start()
     {
-        po = GetComponentInParent<playermovement>();
+        pm = GetComponentInParent<playermovement>();
     }
 
 
@@ -18,7 +18,7 @@ public class CheckIfGrounded : MonoBehaviour
         if (other.gameObject.tag.Equals("Ground"))
         {
             grounds++;
-            po.isGrounded = true;
+            pm.isGrounded = true;
         }
     }
     void OnTriggerExit(Collider other)
@@ -26,7 +26,7 @@ public class CheckIfGrounded : MonoBehaviour
         // Only leaving the last Ground collider touched clears the flag.
         if (other.gameObject.tag.Equals("Ground") && --grounds == 0)
         {
-            po.isGrounded = false;
+            pm.isGrounded = false;
         }
     }
 }

@@ -38,7 +38,7 @@ public class MainMenu : MonoBehaviour
     float Sensitivity2;
     public float AllSound;
     public float Effects;
-    float value;
+    float effectVolume;
     float WeaponSize;
     /// <summary>
     /// Escape closes every open menu layer in a single press, so each flag must be cleared together
@@ -125,13 +125,13 @@ public class MainMenu : MonoBehaviour
         // These values are read before DeleteAll, so they survive the wipe below; WeaponSize and
         // Effects are rewritten only when settings are applied.
         Sensitivity2 = PlayerPrefs.GetFloat("Sensitivity", 1);
-        value = PlayerPrefs.GetFloat("EffectVol", 1);
+        effectVolume = PlayerPrefs.GetFloat("EffectVol", 1);
         WeaponSize = PlayerPrefs.GetFloat("WeaponSize", 1f);
         Effects = PlayerPrefs.GetFloat("Effects", 1);
         settings.SetActive(false);
         // Clears every saved key; only EffectVol and Sensitivity are put back right after.
         PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetFloat("EffectVol", value);
+        PlayerPrefs.SetFloat("EffectVol", effectVolume);
         PlayerPrefs.SetFloat("Sensitivity", Sensitivity2);
         episodesOrLevels.SetActive(false);
         episodes.SetActive(false);

@@ -43,7 +43,7 @@ public class PickUpDrop : MonoBehaviour
                     if (hit.collider.CompareTag("EndButton"))
                     {
 
-                        PressButton2(hit.transform.gameObject);
+                        PressEndButton(hit.transform.gameObject);
                     }
                 }
                 
@@ -115,7 +115,7 @@ public class PickUpDrop : MonoBehaviour
         }
 
     }
-    void PressButton2(GameObject pickObj)
+    void PressEndButton(GameObject pickObj)
     {
         if (pickObj.GetComponent<Button>())
         {

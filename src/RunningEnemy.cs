@@ -284,11 +284,11 @@ public class RunningEnemy : MonoBehaviour
             Random.Range(-gibSpreadAngle, gibSpreadAngle),
             Random.Range(-gibSpreadAngle, gibSpreadAngle)) * Vector3.up * gibSpeed;
             Vector3 gibRotation = new Vector3(Random.Range(0f, 360f), Random.Range(0f, 360f), Random.Range(0f, 360f));
-            GameObject Prefab = Instantiate(EnergyPrefab, spawnPosition, Quaternion.identity);
+            GameObject energy = Instantiate(EnergyPrefab, spawnPosition, Quaternion.identity);
             // Half of gibSpeed: with gibSpeed 5 drops leave at 2.5 units per second, tilted up to
             // gibSpreadAngle from straight up.
-            Prefab.GetComponent<Rigidbody>().velocity = gibVelocity / 2;
-            Destroy(Prefab, 30);
+            energy.GetComponent<Rigidbody>().velocity = gibVelocity / 2;
+            Destroy(energy, 30);
         }
 
         for (int i = 0; i < numberOfPieces; i++)
@@ -299,9 +299,9 @@ public class RunningEnemy : MonoBehaviour
             Random.Range(-gibSpreadAngle, gibSpreadAngle),
             Random.Range(-gibSpreadAngle, gibSpreadAngle)) * Vector3.up * gibSpeed;
             Vector3 gibRotation = new Vector3(Random.Range(0f, 360f), Random.Range(0f, 360f), Random.Range(0f, 360f));
-            GameObject Prefab = Instantiate(HealthPrefab, spawnPosition, Quaternion.identity);
-            Prefab.GetComponent<Rigidbody>().velocity = gibVelocity / 2;
-            Destroy(Prefab, 30);
+            GameObject health = Instantiate(HealthPrefab, spawnPosition, Quaternion.identity);
+            health.GetComponent<Rigidbody>().velocity = gibVelocity / 2;
+            Destroy(health, 30);
         }
     }
 

@@ -63,14 +63,14 @@ public class Sword : MonoBehaviour
         // A swing needs Energy above 19 and no grapple or glory kill in progress.
         if(Input.GetMouseButton(0) && canshoot && !isSpinning && !Grappling.Grappling && !playerStats.glorykill && playerStats.Energy>19)
         {
-            StartCoroutine(Sway());
+            StartCoroutine(Swing());
         }
 
         if(Input.GetKeyDown(KeyCode.R) && canshoot && !isSpinning)
         {
             StartCoroutine(Spin());
         }
-        // Fast mode uses a fixed 0.3 s cooldown in Sway, so rate is just kept at its original
+        // Fast mode uses a fixed 0.3 s cooldown in Swing, so rate is just kept at its original
         // value.
         if(playerStats.Fast && rate!=originalrate)
         {
@@ -137,7 +137,7 @@ public class Sword : MonoBehaviour
     /// <summary>
     /// One swing. canshoot stays false until the cooldown ends.
     /// </summary>
-    private IEnumerator Sway()
+    private IEnumerator Swing()
     {
         canshoot=false;
         targetScale+=target;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class cytrusGranat : MonoBehaviour
 {
-    private Rigidbody playerRigidbody;
+    private Rigidbody rig;
     private bool isFast;
     public GameObject prefabrykatObiektu;
     public GameObject explosioneffect;
@@ -26,7 +26,7 @@ public class cytrusGranat : MonoBehaviour
 
     void Start()
     {
-        playerRigidbody = GetComponent<Rigidbody>();
+        rig = GetComponent<Rigidbody>();
     }
 
     /// <summary>
@@ -35,7 +35,7 @@ public class cytrusGranat : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (playerRigidbody.velocity.magnitude > activationSpeed)
+        if (rig.velocity.magnitude > activationSpeed)
         {
             isFast = true;
         }

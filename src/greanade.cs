@@ -10,7 +10,7 @@ public class greanade : MonoBehaviour
     public float delay = 1f;
     public float explosionRadius = 5f;
     public GameObject explosioneffect;
-    private AudioSource audiol;
+    private AudioSource audioSource;
     public AudioClip impact;
     public bool CanDamagePlayer;
     public float baseDamage = 20f;
@@ -25,7 +25,7 @@ public class greanade : MonoBehaviour
         // Explode destroys the object, so a later Invoke never runs twice; an earlier explosion
         // from click or collision cancels it.
         Invoke("Explode", delay);
-        audiol = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
     }
     private void Update()
     {
@@ -61,7 +61,7 @@ public class greanade : MonoBehaviour
         // The impact sound plays on ground contact whichever side threw it.
         if (collision.gameObject.tag == "Ground")
         {
-            audiol.PlayOneShot(impact);
+            audioSource.PlayOneShot(impact);
         }
        
     }

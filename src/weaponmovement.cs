@@ -6,25 +6,25 @@ public class weaponmovement: MonoBehaviour
     public float maxSwayAmount = 0.06f;
     public float swaySmoothValue = 4.0f;
     public float animationSpeed = 5f;
-    private playermovement po;
+    private playermovement pm;
     private Vector3 initialPosition;
     private new_sliding slide;
 
     void Start()
     {
         initialPosition = transform.localPosition;
-        po=GetComponentInParent<playermovement>();
+        pm=GetComponentInParent<playermovement>();
         slide=GetComponentInParent<new_sliding>();
     }
 
     void Update()
     {
         // No sway while airborne, wallrunning or sliding. The weapon stays at its last offset.
-        if(!po.isGrounded)
+        if(!pm.isGrounded)
         {
             return;
         }
-        if(po.wallrunning)
+        if(pm.wallrunning)
         {
             return;
         }
@@ -58,16 +58,16 @@ public class weaponmovement: MonoBehaviour
         Vector2 movementDirection = new Vector2(moveX, moveY).normalized;
 
         // Obliczanie kierunkowego ruchu w zale¿noœci od kierunku i przypisanie do zmiennych kompensacji animacji
-        float moveForwardBack = Mathf.Sin(Time.time * animationSpeed) * swayAmount * movementDirection.x;
+        float moveSideways = Mathf.Sin(Time.time * animationSpeed) * swayAmount * movementDirection.x;
         // With swayAmount 0.02 the offset swings ±0.02, inside the 0.06 clamp.
-        float moveSideways = Mathf.Sin(Time.time * animationSpeed) * swayAmount * movementDirection.y;
+        float moveForwardBack = Mathf.Sin(Time.time * animationSpeed) * swayAmount * movementDirection.y;
 
         // Ograniczenie kompensacji w zale¿noœci od maksymalnej wartoœci
-        moveForwardBack = Mathf.Clamp(moveForwardBack, -maxSwayAmount, maxSwayAmount);
         moveSideways = Mathf.Clamp(moveSideways, -maxSwayAmount, maxSwayAmount);
+        moveForwardBack = Mathf.Clamp(moveForwardBack, -maxSwayAmount, maxSwayAmount);
 
         // Tworzenie wektora kompensacji ruchu
-        Vector3 finalPosition = new Vector3(moveForwardBack, moveSideways, 0f);
+        Vector3 finalPosition = new Vector3(moveSideways, moveForwardBack, 0f);
         // At 60 fps, t ≈ 0.067, so each frame closes about 7% of the remaining gap.
         transform.localPosition = Vector3.Slerp(transform.localPosition, finalPosition + initialPosition, Time.deltaTime * swaySmoothValue);
     }
