@@ -34,8 +34,8 @@ public class Sword : MonoBehaviour
     public float target;
     private Vector3 originalScale;
     private Canvas canvas;
-    public Vector3 startScale=new Vector3(2,2,2);//pocz¹tkowa wielkoœæ crosshaira
-    public Sprite crosshairS;//crosshair krzy¿yka   miecza
+    public Vector3 startScale=new Vector3(2,2,2);//początkowa wielkość crosshaira
+    public Sprite crosshairS;//crosshair krzyżyka   miecza
     public GameObject prefab;
     // Start is called before the first frame update
     void Start()
@@ -91,7 +91,7 @@ public class Sword : MonoBehaviour
     {
         playerStats=GetComponentInParent<PlayerStatsUi>();
         
-        image.rectTransform.localScale = startScale;//ustawic na pocz¹tkow¹ wielkoœæ crosshaira
+        image.rectTransform.localScale = startScale;//ustawic na początkową wielkość crosshaira
         
         image.sprite = crosshairS; // Wstaw swój sprite
 
@@ -166,8 +166,8 @@ public class Sword : MonoBehaviour
                 }
                 else//jesli nie moze percic
                 {
-                            // Stwórz dziurê na pod³o¿e
-                            Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyœrodkowanie na œcianie pod¹¿aj¹cej za norm¹ punktu kontaktu
+                            // Stwórz dziurę na podłoże
+                            Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyśrodkowanie na ścianie podążającej za normą punktu kontaktu
 
                             GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
                     enemyHealth.ApplyDamage(damage);
@@ -190,8 +190,8 @@ public class Sword : MonoBehaviour
                 }
                 else//jesli nie moze percic
                 {
-                            // Stwórz dziurê na pod³o¿e
-                            Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyœrodkowanie na œcianie pod¹¿aj¹cej za norm¹ punktu kontaktu
+                            // Stwórz dziurę na podłoże
+                            Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyśrodkowanie na ścianie podążającej za normą punktu kontaktu
 
                             GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
                     enemyHealth.ApplyDamage(damage);
@@ -214,8 +214,8 @@ public class Sword : MonoBehaviour
                 }
                 else//jesli nie moze percic
                 {
-                            // Stwórz dziurê na pod³o¿e
-                            Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyœrodkowanie na œcianie pod¹¿aj¹cej za norm¹ punktu kontaktu
+                            // Stwórz dziurę na podłoże
+                            Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyśrodkowanie na ścianie podążającej za normą punktu kontaktu
 
                             GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
                     enemyHealth.ApplyDamage(damage);

@@ -6,7 +6,7 @@ using UnityEngine;
 public class particleEffect : MonoBehaviour
 {
     public ParticleSystem particles;
-    public float activationSpeed = 10.0f; // Pr?dko?? aktywacji cz?steczek
+    public float activationSpeed = 10.0f; // Prędkość aktywacji cząsteczek
 
     Rigidbody playerRigidbody;
 

@@ -67,8 +67,8 @@ public class shootgun : MonoBehaviour
     public float target;
     private Vector3 originalScale;
     private Canvas canvas;
-    public Vector3 startScale=new Vector3(2,2,2);//pocz¹tkowa wielkoœæ crosshaira
-    public Sprite crosshairS;//crosshair krzy¿yka jabd1
+    public Vector3 startScale=new Vector3(2,2,2);//początkowa wielkość crosshaira
+    public Sprite crosshairS;//crosshair krzyżyka jabd1
     private float StartSpread;
     public float MaxSpread;
     public float MinusAmount;
@@ -114,7 +114,7 @@ public class shootgun : MonoBehaviour
     /// </summary>
     void OnEnable() 
     {
-        image.rectTransform.localScale = startScale;//ustawic na pocz¹tkow¹ wielkoœæ crosshaira
+        image.rectTransform.localScale = startScale;//ustawic na początkową wielkość crosshaira
         
         image.sprite = crosshairS; // Wstaw swój sprite
 

@@ -35,7 +35,7 @@ public class weaponmovement: MonoBehaviour
         float moveX = 0f;
         float moveY = 0f;
 
-        // Sprawdzenie wci¹niêtych klawiszy i przypisanie wartoœci
+        // Sprawdzenie wciąniętych klawiszy i przypisanie wartości
         if (Input.GetKey("a"))
         {
             moveX = -1f;
@@ -57,12 +57,12 @@ public class weaponmovement: MonoBehaviour
         // Obliczenie kierunku ruchu i normalizacja wektora
         Vector2 movementDirection = new Vector2(moveX, moveY).normalized;
 
-        // Obliczanie kierunkowego ruchu w zale¿noœci od kierunku i przypisanie do zmiennych kompensacji animacji
+        // Obliczanie kierunkowego ruchu w zależności od kierunku i przypisanie do zmiennych kompensacji animacji
         float moveSideways = Mathf.Sin(Time.time * animationSpeed) * swayAmount * movementDirection.x;
         // With swayAmount 0.02 the offset swings ±0.02, inside the 0.06 clamp.
         float moveForwardBack = Mathf.Sin(Time.time * animationSpeed) * swayAmount * movementDirection.y;
 
-        // Ograniczenie kompensacji w zale¿noœci od maksymalnej wartoœci
+        // Ograniczenie kompensacji w zależności od maksymalnej wartości
         moveSideways = Mathf.Clamp(moveSideways, -maxSwayAmount, maxSwayAmount);
         moveForwardBack = Mathf.Clamp(moveForwardBack, -maxSwayAmount, maxSwayAmount);
 
