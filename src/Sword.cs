@@ -169,7 +169,7 @@ public class Sword : MonoBehaviour
                             // Stwórz dziurę na podłoże
                             Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyśrodkowanie na ścianie podążającej za normą punktu kontaktu
 
-                            GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
+                            Instantiate(prefab, hit.point, rotation);
                     enemyHealth.ApplyDamage(damage);
 
                 }
@@ -193,7 +193,7 @@ public class Sword : MonoBehaviour
                             // Stwórz dziurę na podłoże
                             Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyśrodkowanie na ścianie podążającej za normą punktu kontaktu
 
-                            GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
+                            Instantiate(prefab, hit.point, rotation);
                     enemyHealth.ApplyDamage(damage);
 
                 }
@@ -217,7 +217,7 @@ public class Sword : MonoBehaviour
                             // Stwórz dziurę na podłoże
                             Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal); // Wyśrodkowanie na ścianie podążającej za normą punktu kontaktu
 
-                            GameObject holeInstance = Instantiate(prefab, hit.point, rotation);
+                            Instantiate(prefab, hit.point, rotation);
                     enemyHealth.ApplyDamage(damage);
 
                 }
