@@ -63,8 +63,8 @@ public class weaponmovement: MonoBehaviour
         float moveForwardBack = Mathf.Sin(Time.time * animationSpeed) * swayAmount * movementDirection.y;
 
         // Ograniczenie kompensacji w zależności od maksymalnej wartości
-        moveSideways = Mathf.Clamp(moveSideways, -maxSwayAmount, maxSwayAmount);
         moveForwardBack = Mathf.Clamp(moveForwardBack, -maxSwayAmount, maxSwayAmount);
+        moveSideways = Mathf.Clamp(moveSideways, -maxSwayAmount, maxSwayAmount);
 
         // Tworzenie wektora kompensacji ruchu
         Vector3 finalPosition = new Vector3(moveSideways, moveForwardBack, 0f);
